@@ -28,6 +28,12 @@ namespace 汎用印刷
         public string teamFont;
         public float rectWdt,partWdt;
     }
+    /// <summary>
+    /// 順位ブロック: GenericStyle holds these, and no file reads a field of one yet.
+    /// </summary>
+    public struct TournamentBlock
+    {
+    }
     public struct Picture
     {
         public string name;
