@@ -27,7 +27,7 @@ namespace ExcelExecute
 
         /// <summary>
         /// Upper bound on sheets dumped in Input mode; a settings value of zero or less disables
-        /// the cap in the count line, but the loop then stops after the first sheet.
+        /// the cap.
         /// </summary>
         private int MaxSheet = 9999;
         public string dirpath = Application.StartupPath;
@@ -671,7 +671,7 @@ namespace ExcelExecute
             foreach (ClosedXML.Excel.IXLWorksheet sheet in workbook.Worksheets)
             {
                 sheetno += 1;
-                if (sheetno > MaxSheet)
+                if (0 < MaxSheet && sheetno > MaxSheet)
                 {
                     break;
                 }
@@ -679,12 +679,12 @@ namespace ExcelExecute
                 logfile.WriteLine("  Sheet=" + sheet.Name);
                 // RangeUsed returns null for an empty sheet, and RowCount would then throw.
                 ClosedXML.Excel.IXLRange r1 = sheet.RangeUsed();
-                // Rows and columns are always dumped from 1 up to the used range's size, so a used
-                // range that starts below row 1 or past column A is cut short at the end.
+                // Rows and columns are always dumped from 1 up to the used range's last row and
+                // last column, so a used range that starts below row 1 or past column A is whole.
                 c = 1;
-                b = r1.RowCount();
+                b = r1.RangeAddress.LastAddress.RowNumber;
                 r = 1;
-                e = r1.ColumnCount();
+                e = r1.RangeAddress.LastAddress.ColumnNumber;
                 logfile.WriteLine("  Range=" + c.ToString() + "," + r.ToString() + "," + b.ToString() + "," + e.ToString());
                 csvfile.WriteLine("Range=" + c.ToString() + "," + r.ToString() + "," + b.ToString() + "," + e.ToString());
 
