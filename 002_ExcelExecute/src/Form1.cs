@@ -222,9 +222,9 @@ namespace ExcelExecute
                     }
                     int ra = Convert.ToInt32(values[1]);
                     int ca = Convert.ToInt32(values[2]);
-                    // Records only the first cell set on each sheet; sheets from the 100th on are
-                    // not tracked.
-                    if (valueset == 0 && pageOut < 100)
+                    // Records only the first cell set on each sheet; sheets past the 100th are not
+                    // tracked.
+                    if (valueset == 0 && pageOut <= 100)
                     {
                         pageRow[pageOut - 1] = ra;
                         pageCol[pageOut - 1] = ca;
@@ -385,9 +385,10 @@ namespace ExcelExecute
                 {
                     int c = Convert.ToInt32(values[1]);
                     int d = Convert.ToInt32(values[2]);
-                    sheet.Column(c).CopyTo(sheet.Column(d));
-                    // The branches assume the copy shifts column c one place right when c lies
-                    // past d; in both cases the source column is then deleted.
+                    // A new column d shifts the columns from d on one place right, so the source
+                    // sits at c+1 when c lies past d; it is copied into column d, then deleted.
+                    sheet.Column(d).InsertColumnsBefore(1);
+                    sheet.Column(c > d ? c + 1 : c).CopyTo(sheet.Column(d));
                     if (c > d)
                     {
                         sheet.Column(c + 1).Delete();
