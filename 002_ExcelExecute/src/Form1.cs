@@ -164,8 +164,7 @@ namespace ExcelExecute
             // Sets the library-wide default, so every workbook opened afterwards in this process
             // is vertically centred too.
             ClosedXML.Excel.XLWorkbook.DefaultStyle.Alignment.Vertical = ClosedXML.Excel.XLAlignmentVerticalValues.Center;
-            // The name table must be loaded before this local workbook is opened, because
-            // SetNameConvertTable opens and disposes the shared workbook field.
+            // SetNameConvertTable reads the name table through an 汎用印刷.Excel of its own.
             SetNameConvertTable();
             ClosedXML.Excel.XLWorkbook workbook = new ClosedXML.Excel.XLWorkbook(ExcelPath);
             workbook.Style.Alignment.Vertical = ClosedXML.Excel.XLAlignmentVerticalValues.Center;
@@ -581,21 +580,22 @@ namespace ExcelExecute
             nNameConvertTable = 0;
             if (System.IO.File.Exists(dirpath + "\\名前置換.xlsx"))
             {
-                OpenInput(dirpath + "\\名前置換.xlsx");
+                var excel = new 汎用印刷.Excel();
+                excel.OpenInput(dirpath + "\\名前置換.xlsx");
                 int r = 1;
                 while (true)
                 {
-                    var nm = GetCellData(r, 1);
+                    var nm = excel.GetCellData(r, 1);
                     if (nm == "")
                     {
                         break;
                     }
                     NameConvertTable[nNameConvertTable, 0] = nm;
-                    NameConvertTable[nNameConvertTable, 1] = GetCellData(r, 2);
+                    NameConvertTable[nNameConvertTable, 1] = excel.GetCellData(r, 2);
                     nNameConvertTable += 1;
                     r += 1;
                 }
-                CloseExcel();
+                excel.CloseExcel();
             }
         }
         /// <summary>

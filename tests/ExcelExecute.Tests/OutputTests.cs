@@ -51,6 +51,37 @@ namespace ExcelExecute.Tests
             }
         }
         [Fact]
+        public void OutputReplacesWholeTextsFromTheNameTable()
+        {
+            using (var run = new ProgramRun(Template()))
+            {
+                string table = System.IO.Path.Combine(run.Folder, "名前置換.xlsx");
+                using (var names = new XLWorkbook())
+                {
+                    var sheet = names.AddWorksheet("Names");
+                    sheet.Cell(1, 1).Value = "Taro";
+                    sheet.Cell(1, 2).Value = "太郎";
+                    sheet.Cell(2, 1).Value = "Jiro";
+                    sheet.Cell(2, 2).Value = "次郎";
+                    names.SaveAs(table);
+                }
+                string[] commands = { "SetExcelData,1,1,Taro", "SetExcelData,1,2,Taro Jiro" };
+                run.Run("Output", commands);
+                using (var saved = run.Saved())
+                {
+                    Assert.Equal("太郎", saved.Worksheet(1).Cell(1, 1).GetString());
+                    Assert.Equal("Taro Jiro", saved.Worksheet(1).Cell(1, 2).GetString());
+                }
+                System.IO.File.Delete(table);
+                run.Run("Output", commands);
+                using (var saved = run.Saved())
+                {
+                    Assert.Equal("Taro", saved.Worksheet(1).Cell(1, 1).GetString());
+                }
+            }
+        }
+
+        [Fact]
         public void OutputDrawsBorders()
         {
             using (var run = new ProgramRun(Template()))
