@@ -215,7 +215,7 @@ namespace ExcelExecute.Tests
                 commands.Add("NextExcel,P" + page);
                 commands.Add("SetExcelData,1,1,v" + page);
             }
-            commands.Add("DeleteExcel");
+            commands.Add("DeleteExcelName,Template");
             using (var run = new ProgramRun(Template()))
             {
                 string log = run.Run("Output,NonStop", commands.ToArray());
