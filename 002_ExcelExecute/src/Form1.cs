@@ -678,7 +678,8 @@ namespace ExcelExecute
                 }
                 csvfile.WriteLine("Sheet=" + sheet.Name);
                 logfile.WriteLine("  Sheet=" + sheet.Name);
-                // RangeUsed returns null for an empty sheet, and RowCount would then throw.
+                // RangeUsed returns null for an empty sheet, and reading its address would then
+                // throw.
                 ClosedXML.Excel.IXLRange r1 = sheet.RangeUsed();
                 // Rows and columns are always dumped from 1 up to the used range's last row and
                 // last column, so a used range that starts below row 1 or past column A is whole.
