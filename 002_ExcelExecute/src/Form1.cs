@@ -678,15 +678,15 @@ namespace ExcelExecute
                 }
                 csvfile.WriteLine("Sheet=" + sheet.Name);
                 logfile.WriteLine("  Sheet=" + sheet.Name);
-                // RangeUsed returns null for an empty sheet, and reading its address would then
-                // throw.
+                // RangeUsed returns null for an empty sheet, which is dumped as Range=1,1,0,0 with
+                // no Value lines.
                 ClosedXML.Excel.IXLRange r1 = sheet.RangeUsed();
                 // Rows and columns are always dumped from 1 up to the used range's last row and
                 // last column, so a used range that starts below row 1 or past column A is whole.
                 c = 1;
-                b = r1.RangeAddress.LastAddress.RowNumber;
+                b = r1 == null ? 0 : r1.RangeAddress.LastAddress.RowNumber;
                 r = 1;
-                e = r1.RangeAddress.LastAddress.ColumnNumber;
+                e = r1 == null ? 0 : r1.RangeAddress.LastAddress.ColumnNumber;
                 logfile.WriteLine("  Range=" + c.ToString() + "," + r.ToString() + "," + b.ToString() + "," + e.ToString());
                 csvfile.WriteLine("Range=" + c.ToString() + "," + r.ToString() + "," + b.ToString() + "," + e.ToString());
 
