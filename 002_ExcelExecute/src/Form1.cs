@@ -14,8 +14,9 @@ namespace ExcelExecute
     {
         public int nNameConvertTable;
         /// <summary>
-        /// Lookup table of up to 99 pairs, column 0 holding the text to match and column 1 its
-        /// replacement; nNameConvertTable counts the rows in use.
+        /// Lookup table of pairs, column 0 holding the text to match and column 1 its replacement;
+        /// it starts with 99 rows and SetNameConvertTable doubles it when full. nNameConvertTable
+        /// counts the rows in use.
         /// </summary>
         public string[,] NameConvertTable = new string[99, 2];
         public ClosedXML.Excel.XLWorkbook workbook;
@@ -83,8 +84,10 @@ namespace ExcelExecute
                         if (sheetNo < 100 && sheetNo < pageOut)
                         {
                             // Logs the first cell filled on each sheet, e.g. the value at
-                            // pageRow[0], pageCol[0] for the first sheet.
-                            string val = sheet.Cell(pageRow[sheetNo], pageCol[sheetNo]).GetString();
+                            // pageRow[0], pageCol[0] for the first sheet; a page given no data
+                            // logs an empty value.
+                            string val = pageRow[sheetNo] == 0 ? ""
+                                : sheet.Cell(pageRow[sheetNo], pageCol[sheetNo]).GetString();
                             sheetNo += 1;
                             logfile.WriteLine(sheetNo.ToString() + "," + sheet.Name + "," + val);
                         }
@@ -568,12 +571,13 @@ namespace ExcelExecute
             }
             // Saves to the path the workbook was opened from, replacing the template file.
             workbook.Save();
+            workbook.Dispose();
             csvfile.Close();
         }
 
         /// <summary>
         /// Fills the table from the first sheet's columns A and B, stopping at the first row whose
-        /// column A is empty. More than 99 rows overflow the array.
+        /// column A is empty, doubling the table's rows whenever it is full.
         /// </summary>
         public void SetNameConvertTable()
         {
@@ -589,6 +593,12 @@ namespace ExcelExecute
                     if (nm == "")
                     {
                         break;
+                    }
+                    if (nNameConvertTable == NameConvertTable.GetLength(0))
+                    {
+                        var grown = new string[nNameConvertTable * 2, 2];
+                        Array.Copy(NameConvertTable, grown, NameConvertTable.Length);
+                        NameConvertTable = grown;
                     }
                     NameConvertTable[nNameConvertTable, 0] = nm;
                     NameConvertTable[nNameConvertTable, 1] = excel.GetCellData(r, 2);
