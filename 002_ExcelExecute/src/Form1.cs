@@ -63,9 +63,11 @@ namespace ExcelExecute
             logfile = new System.IO.StreamWriter(logpath, false, System.Text.Encoding.Default);
             GetConfiguration();
             // Closing and reopening in append mode flushes the header to disk before the long
-            // workbook work begins.
+            // workbook work begins; from then on each line is flushed as written, so an exception
+            // that ends the run loses none.
             logfile.Close();
             logfile = new System.IO.StreamWriter(logpath, true, System.Text.Encoding.Default);
+            logfile.AutoFlush = true;
 
             if (ProcessName == "Output")
             {
@@ -140,6 +142,7 @@ namespace ExcelExecute
                 }
             }
             ExcelPath = cfgfile.ReadLine();
+            cfgfile.Close();
             logfile.WriteLine("  Path=" + ExcelPath);
         }
 
@@ -719,6 +722,7 @@ namespace ExcelExecute
                     }
                 }
             }
+            workbook.Dispose();
             csvfile.Close();
         }
 
