@@ -178,13 +178,13 @@ namespace ExcelExecute
             defblank = sheet.Name;
             int valueset = 0;
             pageOut = 0;
-            while (csvfile.Peek() != -1)  //# Output
+            while (csvfile.Peek() != -1)
             {
                 values = csvfile.ReadLine().Split(',');
 
                 #region Excelシートの操作
 
-                if (values[0] == "NextExcelName")  //# Output
+                if (values[0] == "NextExcelName")
                 {
                     // Fields: 1 = new sheet name, 3 = sheet to copy. The copy becomes the target
                     // of later cell commands, and valueset is reset so its first SetExcelData is
@@ -194,7 +194,7 @@ namespace ExcelExecute
                     valueset = 0;
                     pageOut += 1;
                 }
-                else if (values[0] == "NextExcel")  //# Output
+                else if (values[0] == "NextExcel")
                 {
                     // Same as NextExcelName but always copies the first sheet found when the
                     // workbook was opened.
@@ -203,11 +203,11 @@ namespace ExcelExecute
                     valueset = 0;
                     pageOut += 1;
                 }
-                else if (values[0] == "DeleteExcelName")  //# Output
+                else if (values[0] == "DeleteExcelName")
                 {
                     workbook.Worksheet(values[1]).Delete();
                 }
-                else if (values[0] == "DeleteExcel")  //# Output
+                else if (values[0] == "DeleteExcel")
                 {
                     // After this the template sheet is gone, so any later NextExcel or DeleteExcel
                     // throws.
@@ -217,7 +217,7 @@ namespace ExcelExecute
 
                 #region Excelセルの操作
 
-                else if (values[0] == "SetExcelData")  //# Output
+                else if (values[0] == "SetExcelData")
                 {
                     // Commands with no preceding NextExcel write to the first sheet, counted as
                     // page 1 so the After Output log still reports it.
@@ -251,7 +251,7 @@ namespace ExcelExecute
                     strng = NameConvert(strng);
                     sheet.Cell(ra, ca).SetValue(strng);
                 }
-                else if (values[0] == "SetExcelLine")  //# Output
+                else if (values[0] == "SetExcelLine")
                 {
                     int ra = Convert.ToInt32(values[1]);
                     int ca = Convert.ToInt32(values[2]);
@@ -294,7 +294,7 @@ namespace ExcelExecute
                         sheet.Cell(ra, ca).Style.Border.DiagonalBorderColor = linecolor;
                     }
                 }
-                else if (values[0] == "SetExcelRangeLine")  //# Output
+                else if (values[0] == "SetExcelRangeLine")
                 {
                     int ra = Convert.ToInt32(values[1]);
                     int ca = Convert.ToInt32(values[2]);
@@ -334,7 +334,7 @@ namespace ExcelExecute
                         sheet.Range(ra, ca, rb, cb).Style.Border.DiagonalBorderColor = linecolor;
                     }
                 }
-                else if (values[0] == "ExcelLineWidth")  //# Output
+                else if (values[0] == "ExcelLineWidth")
                 {
                     // Unrecognised names leave the current width unchanged.
                     if (values[1] == "xlThick")
@@ -354,18 +354,18 @@ namespace ExcelExecute
                         linewidth = ClosedXML.Excel.XLBorderStyleValues.Hair;
                     }
                 }
-                else if (values[0] == "ExcelLineColor")  //# Output
+                else if (values[0] == "ExcelLineColor")
                 {
                     linecolor = StoC(values[1]);
                 }
-                else if (values[0] == "ExcelLineColorRGB")  //# Output
+                else if (values[0] == "ExcelLineColorRGB")
                 {
                     int r = Convert.ToInt32(values[1]);
                     int g = Convert.ToInt32(values[2]);
                     int b = Convert.ToInt32(values[3]);
                     linecolor = ClosedXML.Excel.XLColor.FromArgb(r, g, b);
                 }
-                else if (values[0] == "SetExcelWidth")  //# Output
+                else if (values[0] == "SetExcelWidth")
                 {
                     int c = Convert.ToInt32(values[1]);
                     int d = Convert.ToInt32(values[2]);
@@ -380,13 +380,13 @@ namespace ExcelExecute
                         sheet.Columns(c, d).Hide();
                     }
                 }
-                else if (values[0] == "CopyExcelColumn")  //# Output
+                else if (values[0] == "CopyExcelColumn")
                 {
                     int c = Convert.ToInt32(values[1]);
                     int d = Convert.ToInt32(values[2]);
                     sheet.Column(c).CopyTo(sheet.Column(d));
                 }
-                else if (values[0] == "MoveExcelColumn")  //# Output
+                else if (values[0] == "MoveExcelColumn")
                 {
                     int c = Convert.ToInt32(values[1]);
                     int d = Convert.ToInt32(values[2]);
@@ -403,25 +403,25 @@ namespace ExcelExecute
                         sheet.Column(c).Delete();
                     }
                 }
-                else if (values[0] == "DeleteExcelColumns")  //# Output
+                else if (values[0] == "DeleteExcelColumns")
                 {
                     int c = Convert.ToInt32(values[1]);
                     int d = Convert.ToInt32(values[2]);
                     sheet.Columns(c, d).Delete();
                 }
-                else if (values[0] == "DeleteExcelColumn")  //# Output
+                else if (values[0] == "DeleteExcelColumn")
                 {
                     int c = Convert.ToInt32(values[1]);
                     sheet.Column(c).Delete();
                 }
-                else if (values[0] == "SetExcelHeight")  //# Output
+                else if (values[0] == "SetExcelHeight")
                 {
                     int a = Convert.ToInt32(values[1]);
                     int b = Convert.ToInt32(values[2]);
                     float h = Convert.ToSingle(values[3]);
                     sheet.Rows(a, b).Height = h;
                 }
-                else if (values[0] == "SetExcelFontName")  //# Output
+                else if (values[0] == "SetExcelFontName")
                 {
                     int a = Convert.ToInt32(values[1]);
                     int c = Convert.ToInt32(values[2]);
@@ -429,7 +429,7 @@ namespace ExcelExecute
                     int d = Convert.ToInt32(values[4]);
                     sheet.Range(a, c, b, d).Style.Font.FontName = values[5];
                 }
-                else if (values[0] == "SetExcelFontSize")  //# Output
+                else if (values[0] == "SetExcelFontSize")
                 {
                     int a = Convert.ToInt32(values[1]);
                     int c = Convert.ToInt32(values[2]);
@@ -438,7 +438,7 @@ namespace ExcelExecute
                     float fs = Convert.ToSingle(values[5]);
                     sheet.Range(a, c, b, d).Style.Font.FontSize = fs;
                 }
-                else if (values[0] == "SetExcelAlignment")  //# Output
+                else if (values[0] == "SetExcelAlignment")
                 {
                     int r = Convert.ToInt32(values[1]);
                     int c = Convert.ToInt32(values[2]);
@@ -473,7 +473,7 @@ namespace ExcelExecute
                         sheet.Range(r, c, b, d).Style.Alignment.Vertical = ClosedXML.Excel.XLAlignmentVerticalValues.Center;
                     }
                 }
-                else if (values[0] == "SetExcelMerge")  //# Output
+                else if (values[0] == "SetExcelMerge")
                 {
                     int a = Convert.ToInt32(values[1]);
                     int c = Convert.ToInt32(values[2]);
@@ -481,7 +481,7 @@ namespace ExcelExecute
                     int d = Convert.ToInt32(values[4]);
                     sheet.Range(a, c, b, d).Merge();
                 }
-                else if (values[0] == "SetExcelColorRange")  //# Output
+                else if (values[0] == "SetExcelColorRange")
                 {
                     int a = Convert.ToInt32(values[1]);
                     int c = Convert.ToInt32(values[2]);
@@ -491,14 +491,14 @@ namespace ExcelExecute
                     bkcolor = StoC(values[5]);
                     sheet.Range(a, c, b, d).Style.Fill.BackgroundColor = bkcolor;
                 }
-                else if (values[0] == "SetExcelColor")  //# Output
+                else if (values[0] == "SetExcelColor")
                 {
                     int r = Convert.ToInt32(values[1]);
                     int c = Convert.ToInt32(values[2]);
                     bkcolor = StoC(values[3]);
                     sheet.Cell(r, c).Style.Fill.BackgroundColor = bkcolor;
                 }
-                else if (values[0] == "SetExcelColorRangeRGB")  //# Output
+                else if (values[0] == "SetExcelColorRangeRGB")
                 {
                     int a = Convert.ToInt32(values[1]);
                     int c = Convert.ToInt32(values[2]);
@@ -510,7 +510,7 @@ namespace ExcelExecute
                     bkcolor = ClosedXML.Excel.XLColor.FromArgb(r, g, bl);
                     sheet.Range(a, c, b, d).Style.Fill.BackgroundColor = bkcolor;
                 }
-                else if (values[0] == "SetExcelColorRGB")  //# Output
+                else if (values[0] == "SetExcelColorRGB")
                 {
                     int r = Convert.ToInt32(values[1]);
                     int c = Convert.ToInt32(values[2]);
@@ -520,14 +520,14 @@ namespace ExcelExecute
                     bkcolor = ClosedXML.Excel.XLColor.FromArgb(rr, g, b);
                     sheet.Cell(r, c).Style.Fill.BackgroundColor = bkcolor;
                 }
-                else if (values[0] == "SetExcelFontColor")  //# Output
+                else if (values[0] == "SetExcelFontColor")
                 {
                     int r = Convert.ToInt32(values[1]);
                     int c = Convert.ToInt32(values[2]);
                     fontcolor = StoC(values[3]);
                     sheet.Cell(r, c).Style.Font.FontColor = fontcolor;
                 }
-                else if (values[0] == "SetExcelFontColorRange")  //# Output
+                else if (values[0] == "SetExcelFontColorRange")
                 {
                     int a = Convert.ToInt32(values[1]);
                     int c = Convert.ToInt32(values[2]);
@@ -536,7 +536,7 @@ namespace ExcelExecute
                     bkcolor = StoC(values[5]);
                     sheet.Range(a, c, b, d).Style.Font.FontColor = bkcolor;
                 }
-                else if (values[0] == "SetExcelFontColorRGB")  //# Output
+                else if (values[0] == "SetExcelFontColorRGB")
                 {
                     int r = Convert.ToInt32(values[1]);
                     int c = Convert.ToInt32(values[2]);
@@ -546,7 +546,7 @@ namespace ExcelExecute
                     fontcolor = ClosedXML.Excel.XLColor.FromArgb(rr, g, b);
                     sheet.Cell(r, c).Style.Font.FontColor = fontcolor;
                 }
-                else if (values[0] == "SetExcelFontColorRangeRGB")  //# Output
+                else if (values[0] == "SetExcelFontColorRangeRGB")
                 {
                     int a = Convert.ToInt32(values[1]);
                     int c = Convert.ToInt32(values[2]);
@@ -558,7 +558,7 @@ namespace ExcelExecute
                     bkcolor = ClosedXML.Excel.XLColor.FromArgb(r, g, bl);
                     sheet.Range(a, c, b, d).Style.Font.FontColor = bkcolor;
                 }
-                else if (values[0] == "SetExcelRowCopy")  //# Output
+                else if (values[0] == "SetExcelRowCopy")
                 {
                     int trow = Convert.ToInt32(values[1]);
                     int brow = Convert.ToInt32(values[2]);
