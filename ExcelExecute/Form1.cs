@@ -653,12 +653,10 @@ namespace ExcelExecute
             {
                 n = -n;
             }
-            int b = n % 256; n >>= 8;
-            int g = n % 256;
-            int r = (n >> 8) % 256;
-            // FromArgb takes red, green, blue, and the low byte extracted first is the red part,
-            // hence this order.
-            return ClosedXML.Excel.XLColor.FromArgb(b, g, r);
+            int red = n % 256; n >>= 8;
+            int green = n % 256;
+            int blue = (n >> 8) % 256;
+            return ClosedXML.Excel.XLColor.FromArgb(red, green, blue);
         }
 
         /// <summary>
@@ -677,10 +675,10 @@ namespace ExcelExecute
                 SheetCount = MaxSheet;
             }
             csvfile.WriteLine("Count=" + SheetCount.ToString());
-            int c;
-            int b;
-            int r;
-            int e;
+            int firstRow;
+            int lastRow;
+            int firstCol;
+            int lastCol;
             int sheetno = 0;
             foreach (ClosedXML.Excel.IXLWorksheet sheet in workbook.Worksheets)
             {
@@ -693,32 +691,30 @@ namespace ExcelExecute
                 logfile.WriteLine("  Sheet=" + sheet.Name);
                 // RangeUsed returns null for an empty sheet, which is dumped as Range=1,1,0,0 with
                 // no Value lines.
-                ClosedXML.Excel.IXLRange r1 = sheet.RangeUsed();
+                ClosedXML.Excel.IXLRange usedRange = sheet.RangeUsed();
                 // Rows and columns are always dumped from 1 up to the used range's last row and
                 // last column, so a used range that starts below row 1 or past column A is whole.
-                c = 1;
-                b = r1 == null ? 0 : r1.RangeAddress.LastAddress.RowNumber;
-                r = 1;
-                e = r1 == null ? 0 : r1.RangeAddress.LastAddress.ColumnNumber;
-                logfile.WriteLine("  Range=" + c.ToString() + "," + r.ToString() + "," + b.ToString() + "," + e.ToString());
-                csvfile.WriteLine("Range=" + c.ToString() + "," + r.ToString() + "," + b.ToString() + "," + e.ToString());
+                firstRow = 1;
+                lastRow = usedRange == null ? 0 : usedRange.RangeAddress.LastAddress.RowNumber;
+                firstCol = 1;
+                lastCol = usedRange == null ? 0 : usedRange.RangeAddress.LastAddress.ColumnNumber;
+                logfile.WriteLine("  Range=" + firstRow.ToString() + "," + firstCol.ToString() + "," + lastRow.ToString() + "," + lastCol.ToString());
+                csvfile.WriteLine("Range=" + firstRow.ToString() + "," + firstCol.ToString() + "," + lastRow.ToString() + "," + lastCol.ToString());
 
-                // Slot 0 holds the row number and slots 1 to e hold the cells, e.g. "Value=3,a,b"
-                // for row 3 with two columns.
-                string[] voice = new string[e + 1];
+                // Slot 0 holds the row number and slots 1 to lastCol hold the cells, e.g.
+                // "Value=3,a,b" for row 3 with two columns.
+                string[] rowValues = new string[lastCol + 1];
                 {
-                    string strValue;
-                    for (int f = c; f <= b; f++)
+                    for (int row = firstRow; row <= lastRow; row++)
                     {
-                        voice[0] = f.ToString();
-                        for (int d = r; d <= e; d++)
+                        rowValues[0] = row.ToString();
+                        for (int col = firstCol; col <= lastCol; col++)
                         {
-                            strValue = sheet.Cell(f, d).GetString();
                             // Line breaks become "&vbLf" so one row stays on one CSV line, and
                             // SetExcelData turns them back. Commas in the text are not escaped.
-                            voice[d] = strValue.Replace("\n", "&vbLf");
+                            rowValues[col] = sheet.Cell(row, col).GetString().Replace("\n", "&vbLf");
                         }
-                        csvfile.WriteLine("Value=" + String.Join(",", voice));
+                        csvfile.WriteLine("Value=" + String.Join(",", rowValues));
                     }
                 }
             }
