@@ -533,8 +533,8 @@ namespace ExcelExecute
                     int c = Convert.ToInt32(values[2]);
                     int b = Convert.ToInt32(values[3]);
                     int d = Convert.ToInt32(values[4]);
-                    bkcolor = StoC(values[5]);
-                    sheet.Range(a, c, b, d).Style.Font.FontColor = bkcolor;
+                    fontcolor = StoC(values[5]);
+                    sheet.Range(a, c, b, d).Style.Font.FontColor = fontcolor;
                 }
                 else if (values[0] == "SetExcelFontColorRGB")
                 {
@@ -555,8 +555,8 @@ namespace ExcelExecute
                     int r = Convert.ToInt32(values[5]);
                     int g = Convert.ToInt32(values[6]);
                     int bl = Convert.ToInt32(values[7]);
-                    bkcolor = ClosedXML.Excel.XLColor.FromArgb(r, g, bl);
-                    sheet.Range(a, c, b, d).Style.Font.FontColor = bkcolor;
+                    fontcolor = ClosedXML.Excel.XLColor.FromArgb(r, g, bl);
+                    sheet.Range(a, c, b, d).Style.Font.FontColor = fontcolor;
                 }
                 else if (values[0] == "SetExcelRowCopy")
                 {
