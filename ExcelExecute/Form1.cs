@@ -55,9 +55,6 @@ namespace ExcelExecute
 
             InitializeComponent();
 
-            logpath = dirpath + "\\ExcelExecute.log";
-            string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
-
             // The first open truncates the log, so each run starts a fresh file; GetConfiguration
             // writes the header through this writer.
             logfile = new System.IO.StreamWriter(logpath, false, System.Text.Encoding.Default);
@@ -101,9 +98,7 @@ namespace ExcelExecute
             {
                 ExcelInput();
             }
-            var endtime = DateTime.Now;
-            var endtimestr = endtime.ToString();
-            logfile.WriteLine(endtimestr + " Process Completed");
+            logfile.WriteLine(DateTime.Now.ToString() + " Process Completed");
 
             logfile.Close();
         }
@@ -115,8 +110,7 @@ namespace ExcelExecute
         /// </summary>
         private void GetConfiguration()
         {
-            var starttime = DateTime.Now;
-            var starttimestr = starttime.ToString();
+            var starttime = DateTime.Now.ToString();
             System.IO.StreamReader cfgfile = new System.IO.StreamReader(dirpath + "\\ExcelExecute.cfg", System.Text.Encoding.Default);
 
             // A missing or empty first line makes ReadLine return null and this Split throw.
@@ -124,7 +118,7 @@ namespace ExcelExecute
 
             ProcessName = values[0];
 
-            logfile.WriteLine(starttimestr + " ExcelExecute Version 2020/10/22=" + ProcessName);
+            logfile.WriteLine(starttime + " ExcelExecute Version 2020/10/22=" + ProcessName);
             if (values.Length > 1)
             {
                 if (ProcessName == "Input")
