@@ -80,7 +80,7 @@ namespace ExcelExecute
                     {
                         // Both guards keep sheetNo inside the 100-slot pageRow and pageCol arrays
                         // and stop after the sheets the commands created.
-                        if (sheetNo < 100 && sheetNo < pageOut)
+                        if (sheetNo < pageRow.Length && sheetNo < pageOut)
                         {
                             // Logs the first cell filled on each sheet, e.g. the value at
                             // pageRow[0], pageCol[0] for the first sheet; a page given no data
@@ -223,7 +223,7 @@ namespace ExcelExecute
                     int ca = Convert.ToInt32(values[2]);
                     // Records only the first cell set on each sheet; sheets past the 100th are not
                     // tracked.
-                    if (valueset == 0 && pageOut <= 100)
+                    if (valueset == 0 && pageOut <= pageRow.Length)
                     {
                         pageRow[pageOut - 1] = ra;
                         pageCol[pageOut - 1] = ca;
