@@ -1,5 +1,4 @@
 using ClosedXML.Excel;
-using System.Text;
 
 namespace 汎用印刷
 {

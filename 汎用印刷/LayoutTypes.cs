@@ -1,9 +1,3 @@
-using System.Windows.Forms;
-using System.Drawing.Text;
-using System.Drawing.Printing;
-using ClosedXML.Excel;
-using Microsoft.Win32;
-
 namespace 汎用印刷
 {
     /// <summary>
